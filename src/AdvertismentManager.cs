@@ -43,6 +43,7 @@ public class AdvertismentManager : MonoBehaviour
         if (!_isInitialized)
         {
             _isInitialized = true;
+            InitAdvertisment();
             DontDestroyOnLoad(gameObject);
         }
         else
