@@ -121,20 +121,15 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         const string FileName = "PlayerPrefs.txt";
-
-        static Dictionary<string, int> Load()
-        {
-            return File.Exists(FileName) ? File.ReadAllLines(FileName).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new();
-        }
+        static readonly Dictionary<string, int> values = File.Exists(FileName) ? File.ReadAllLines(FileName).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new();
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return Load().TryGetValue(key, out int value) ? value : defaultValue;
+            return values.TryGetValue(key, out int value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            Dictionary<string, int> values = Load();
             values[key] = value;
             File.WriteAllLines(FileName, values.Select(p => p.Key + "=" + p.Value));
         }
