@@ -99,7 +99,7 @@ public class Menu : MonoBehaviour
     public void CloseConnection()
     {
         TogglePanel(connectionPanel, false);
-        TogglePanel(mainPanel, true);
+        TogglePanel(mainPanel, ratePanel.alpha == 0);
     }
 
     public void OpenPromo()

@@ -51,6 +51,7 @@ public class GameTests
     public void RatingPromptsFromSecondSessionAndAtRemindRating()
     {
         Assert.Contains("[RatePanel]", Play(false, "", 1));
+        Assert.EndsWith("Open Menu\n[RatePanel]\n", Play(true, "", 1));
         Assert.DoesNotContain("Open Rate", Play(false, "", 3, 5));
         Assert.Contains("AppMetrica: Menu: Open Rate", Play(false, "", 4, 5));
     }
