@@ -44,7 +44,7 @@ public class Menu : MonoBehaviour
         TogglePanel(connectionPanel, false);
         PlayerPrefs.SetInt("SessionNumber", PlayerPrefs.GetInt("SessionNumber", 0) + 1);
 
-        bool isAppRated = PlayerPrefs.GetInt("isAppRated", 0) == 1 ? true : false;
+        bool isAppRated = PlayerPrefs.GetInt("isAppRated", 0) == 1;
         // Prompts when not rated, from the second session on, once SessionNumber reaches
         // remindRating. With remindRating 5 it first prompts on session 5; unset, it prompts from
         // session 2.
